@@ -55,7 +55,6 @@ public class StartSceneJump : MonoBehaviour {
     {
         //游戏暂停
         Time.timeScale = 0;
-        Time.timeScale = 1;
     }
 
     /// <summary>
