@@ -76,11 +76,11 @@ public class MainSceneTests : GameTest
 		Do("put Player1 3 -3.5", "hold M", "wait 0.05", "release M", "axis 2 -1", "wait 0.05", "axis 2 0", "hold LeftShift", "wait 0.02", "release LeftShift");
 		float x = m_Two.transform.position.x;
 		int frames = 0;
-		for (; Bolts.Length == 0; frames++) Engine.Frame();
+		for (; Bolts.Length == 0 && frames < 60; frames++) Engine.Frame();
 		Assert.InRange(frames, 41, 43);
 		var bolt = Bolts.Single().transform;
 		Assert.Equal(x, bolt.position.x, 0.01f);
-		for (frames = 0; Bolts.Length > 0; frames++) Engine.Frame();
+		for (frames = 0; Bolts.Length > 0 && frames < 500; frames++) Engine.Frame();
 		Assert.Equal(400, frames);
 		Assert.True(bolt.position.x < x - 60);
 
