@@ -19,8 +19,8 @@ namespace UnityEngine
 		static float s_FixedTime;
 
 		internal static IEnumerable<GameObject> Live => objects.Where(o => o.activeInHierarchy);
-		internal static IEnumerable<Collider2D> Colliders() => Live.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled);
-		static List<MonoBehaviour> Running() => Live.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.started).ToList();
+		internal static IEnumerable<Collider2D> Colliders() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled);
+		static List<MonoBehaviour> Running() => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList();
 
 		/// <summary>Starts afresh: time, keys and prefabs cleared, and the first scene laid out by its layout.</summary>
 		public static void Begin(IDictionary<string, Action> layouts, string firstScene)
@@ -53,7 +53,7 @@ namespace UnityEngine
 			Time.deltaTime = Time.smoothDeltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 
-			var fresh = Live.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => !b.awoken).ToList();
+			var fresh = Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.awoken).ToList();
 			foreach (var behaviour in fresh)
 			{
 				behaviour.awoken = true;

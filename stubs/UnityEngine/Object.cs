@@ -164,8 +164,7 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5;
 
-		public static Camera main =>
-			Engine.Live.Where(o => o.tag == "MainCamera").Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+		public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
 		/// <summary>Orthographic: the view is 2 × orthographicSize high, centred on the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)

@@ -82,7 +82,7 @@ namespace UnityEngine
 		internal static void Simulate()
 		{
 			var colliders = Engine.Colliders().ToList();
-			foreach (var body in Engine.Live.Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
+			foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
 			{
 				body.velocity = new Vector2(body.velocity.x, body.velocity.y - 9.81f * body.gravityScale * Step);
 				var own = colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger).Select(c => (c, c.Box.y0)).ToList();
