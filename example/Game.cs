@@ -128,7 +128,7 @@ public static class Game
 	static void MainScene()
 	{
 		var camera = Thing("Main Camera", 0, 0, "MainCamera");
-		camera.AddComponent<Camera>().orthographicSize = 5;
+		camera.AddComponent<Camera>();
 		var manager = camera.AddComponent<GameManager>();
 
 		var canvas = Thing("Canvas", 0, 0);

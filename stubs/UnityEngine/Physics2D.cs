@@ -16,11 +16,11 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float gravityScale = 1, mass = 1;
+		public float gravityScale = 1;
 
 		/// <summary>A force acting over one fixed step.</summary>
 		public void AddForce(Vector2 force) =>
-			velocity = new Vector2(velocity.x + force.x * Physics2D.Step / mass, velocity.y + force.y * Physics2D.Step / mass);
+			velocity = new Vector2(velocity.x + force.x * Physics2D.Step, velocity.y + force.y * Physics2D.Step);
 	}
 
 	public class Collider2D : Behaviour
