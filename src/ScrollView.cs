@@ -13,13 +13,11 @@ public class ScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     private int index;  
     //三个页码的相对位置，最开始在左边，然后是中间，然后是右边 
     private float[] posArray = new float[3] { 0f, 0.5f, 1.0f };
-    //第一步：实现接口  IBeginDragHandler
 
     public void OnBeginDrag(PointerEventData eventData)
     {        
         isDrag = true;    
     }
-    //第三步：实现接口  IEndDragHandler
 
     public void OnEndDrag(PointerEventData eventData)
     {       
@@ -49,7 +47,6 @@ public class ScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         // Requires a ScrollRect on the same object.
         rect = this.GetComponent<ScrollRect>();
     }
-    //第二步：补充update    
     void Update()
     {
         if (!isDrag)
