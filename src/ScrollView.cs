@@ -27,15 +27,15 @@ public class ScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         Vector2 pos = rect.normalizedPosition;
         // Picks the page nearest the drop point. For example, 0.3 is 0.2 from 0.5 and 0.3 from 0,
         // so index becomes 1.
-        float q = Mathf.Abs(pos.x - posArray[0]);
+        float minDistance = Mathf.Abs(pos.x - posArray[0]);
         index = 0;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < posArray.Length; i++)
         {
             //计算哪个需要靠拢 
-            float t = Mathf.Abs(pos.x - posArray[i]);
-            if (t < q)
+            float distance = Mathf.Abs(pos.x - posArray[i]);
+            if (distance < minDistance)
             {
-                q = t;
+                minDistance = distance;
                 index = i;
             }
         }
