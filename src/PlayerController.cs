@@ -265,7 +265,7 @@ public class PlayerController : MonoBehaviour
                         m_manager.player2Score -= 10;
                     }
                 }
-                (timeSpentInvincible) = 0.0f;
+                timeSpentInvincible = 0.0f;
                 m_renderer.enabled = true;
                 isKillZone = false;
             }
