@@ -162,14 +162,14 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5;
+		const float OrthographicSize = 5;
 
 		public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
-		/// <summary>Orthographic: the view is 2 × orthographicSize high, centred on the camera.</summary>
+		/// <summary>Orthographic: the view is 2 × OrthographicSize high, centred on the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			float high = orthographicSize, wide = high * Screen.width / Screen.height;
+			float high = OrthographicSize, wide = high * Screen.width / Screen.height;
 			var at = transform.position;
 			return new Vector3((position.x - at.x + wide) / (2 * wide) * Screen.width,
 				(position.y - at.y + high) / (2 * high) * Screen.height, position.z - at.z);
